@@ -95,7 +95,7 @@ public class LicenseTests : IDisposable
         Assert.True(Enabled("Beispiel GmbH", Key));
         Assert.False(Enabled("", Key));
         Assert.False(Enabled("Beispiel GmbH", "ABCDE-12345-FGHIJ-67890XKLMNO"));
-        Assert.False(Enabled("Beispiel GmbH", Key + "-"));
+        Assert.False(Enabled("Beispiel GmbH", Key.Substring(1)));
     }
 
     [Fact]
