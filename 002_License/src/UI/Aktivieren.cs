@@ -217,7 +217,7 @@ namespace License.UI
             {
                 // The result of the registration dialog is passed through, so a successful
                 // registration also closes this dialog.
-                var frm = new Register(_manager, _software_Id, RegisterType.DEMO) { Icon = Icon };
+                using var frm = new Register(_manager, _software_Id, RegisterType.DEMO) { Icon = Icon };
                 if (frm.ShowDialog() == DialogResult.OK)
                 {
                     DialogResult = DialogResult.OK;
@@ -242,7 +242,7 @@ namespace License.UI
 
         private void btnInformationen_Click(object sender, EventArgs e)
         {
-            var hardwareInfo = new HardwareInformationen(_manager);
+            using var hardwareInfo = new HardwareInformationen(_manager);
             hardwareInfo.Icon = this.Icon;
             hardwareInfo.ShowDialog();
         }

@@ -38,7 +38,7 @@ public class HardwareInformationen : Form
     {
         // A temporary TextBox is used so the label text can be copied through the standard Copy
         // command.
-        var tb = new TextBox { Text = lbl.Text };
+        using var tb = new TextBox { Text = lbl.Text };
         tb.SelectAll();
         tb.Copy();
     }
@@ -62,6 +62,10 @@ public class HardwareInformationen : Form
         if (disposing && (components != null))
         {
             components.Dispose();
+        }
+        if (disposing)
+        {
+            tooltip.Dispose();
         }
         base.Dispose(disposing);
     }

@@ -138,10 +138,11 @@ namespace License.UI
 
         private void btnInformationen_Click(object sender, EventArgs e)
         {
-            new HardwareInformationen(_manager)
+            using var hardwareInfo = new HardwareInformationen(_manager)
             {
                 Icon = Icon
-            }.ShowDialog();
+            };
+            hardwareInfo.ShowDialog();
         }
 
         protected override void Dispose(bool disposing)
