@@ -17,14 +17,14 @@ namespace License.UI
     public class Aktivieren : Form
     {
         private readonly Library.Manager _manager;
-        private readonly int _software_Id;
+        private readonly int _softwareId;
         public bool ShowDemo { get; set; } = true;
 
         public Aktivieren(Library.Manager manager, int software_id)
         {
             InitializeComponent();
             _manager = manager;
-            _software_Id = software_id;
+            _softwareId = software_id;
         }
 
         #region Windows-Form-Designer
@@ -147,7 +147,7 @@ namespace License.UI
             {
                 await _manager.ActivateAsync(new ActivateRequest()
                 {
-                    SoftwareId = _software_Id,
+                    SoftwareId = _softwareId,
                     CustomerActivationName = TextBoxFirmenname.Text,
                     License = TextBoxLizenz.Text,
                     HardwareId = SystemInfo.GetSystemInfo(_manager.Name),
@@ -194,7 +194,7 @@ namespace License.UI
                 ButtonDemoFreischalten.Enabled = false;
                 BaseRequest request = new()
                 {
-                    SoftwareId = _software_Id,
+                    SoftwareId = _softwareId,
                     HardwareId = SystemInfo.GetSystemInfo(_manager.Name),
                     Version = Assembly.GetEntryAssembly()?.GetName().Version ?? new Version(int.MaxValue,int.MaxValue,int.MaxValue,int.MaxValue)
                 };
@@ -217,7 +217,7 @@ namespace License.UI
             {
                 // The result of the registration dialog is passed through, so a successful
                 // registration also closes this dialog.
-                using var frm = new Register(_manager, _software_Id, RegisterType.DEMO) { Icon = Icon };
+                using var frm = new Register(_manager, _softwareId, RegisterType.DEMO) { Icon = Icon };
                 if (frm.ShowDialog() == DialogResult.OK)
                 {
                     DialogResult = DialogResult.OK;

@@ -62,17 +62,17 @@ namespace License.UI
                 // A customer id of zero or below is treated as not given.
                 lblCustomerIdValue.Text = manager.Lizenz.CustomerId > 0 ? manager.Lizenz.CustomerId.ToString() : "Nicht angegeben";
 
-                foreach (var lf in manager.Lizenz.Features)
+                foreach (var feature in manager.Lizenz.Features)
                 {
                     // Rows.Add returns the new row's index, which is kept so the row can be
                     // coloured red if validation fails. The row is added before validation, so
                     // failing features still appear.
-                    var i = dgvFeatures.Rows.Add(lf.FeatureId, lf.Name, lf.Amount);
+                    var i = dgvFeatures.Rows.Add(feature.FeatureId, feature.Name, feature.Amount);
                     // Any exception from the integrity check only colours the row; it is swallowed
                     // and the loop goes on with the next feature.
                     try
                     {
-                        lf.ValidateIntegrity();
+                        feature.ValidateIntegrity();
                     }
                     catch (Exception)
                     {

@@ -16,14 +16,14 @@ namespace License.UI
     public class Register : Form
     {
         private readonly Library.Manager _manager;
-        private readonly int _software_Id;
+        private readonly int _softwareId;
         private readonly RegisterType _registerType;
 
         public Register(Library.Manager manager, int software_id, RegisterType registerType)
         {
             InitializeComponent();
             _manager = manager;
-            _software_Id = software_id;
+            _softwareId = software_id;
             _registerType = registerType;
         }
 
@@ -119,7 +119,7 @@ namespace License.UI
             {
                 await _manager.RegisterAsync(new RegisterRequest()
                 {
-                    SoftwareId = _software_Id,
+                    SoftwareId = _softwareId,
                     HardwareId = SystemInfo.GetSystemInfo(_manager.Name),
                     Version = Assembly.GetEntryAssembly()?.GetName().Version ?? new Version(int.MaxValue, int.MaxValue, int.MaxValue, int.MaxValue),
                     CustomerName = TextBoxName.Text,
