@@ -159,8 +159,7 @@ namespace License.UI
                     
                 DialogResult = DialogResult.OK;
             }
-            catch
-                (Exception x)
+            catch (Exception x)
             {
                 ErrorHandler.Run(x);
             }
@@ -205,8 +204,7 @@ namespace License.UI
                         MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     DialogResult = DialogResult.OK;
                 }
-                catch
-                    (Exception x)
+                catch (Exception x)
                 {
                     ErrorHandler.Run(x);
                 }

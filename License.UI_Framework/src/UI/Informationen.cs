@@ -127,7 +127,7 @@ namespace License.UI
             {
                 await _manager.DeactivateAsync();
 
-                _ = MessageBox.Show("Die Lizenz wurde erfolgreich deaktiviert!", "Erfolg", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show("Die Lizenz wurde erfolgreich deaktiviert!", "Erfolg", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 Close();
             }
             catch (Exception ex)
