@@ -31,9 +31,6 @@ namespace License.UI
         private Label lblCustomerNameValue;
         private Label lblCustomerIdValue;
         private Button btnDeactivate;
-        private DataGridViewTextBoxColumn FeatureId;
-        private DataGridViewTextBoxColumn FeatureName;
-        private DataGridViewTextBoxColumn FeatureAmount;
         private Button btnInformationen;
         private DataGridViewTextBoxColumn FId;
         private DataGridViewTextBoxColumn FName;
